@@ -130,8 +130,8 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
 
         bool available = (CurrentData.Behaviour.ModulesNode["dispos"] != null);
         dispo.gameObject.SetActive(available);
-        dispo.GetComponentInChildren<UnityEngine.UI.Text>().text = LanguageManager.GetValue("AvailableJalrobex");
-        Style.ApplyOnText("FicheList_buttons", dispo.GetComponentInChildren<UnityEngine.UI.Text>());
+        dispo.GetComponentInChildren<UnityEngine.UI.Text>(true).text = LanguageManager.GetValue("AvailableJalrobex");
+        Style.ApplyOnText("FicheList_buttons", dispo.GetComponentInChildren<UnityEngine.UI.Text>(true));
         dispo.onClick.RemoveAllListeners();
         dispo.onClick.AddListener(AvailableClicked);
 
@@ -277,6 +277,7 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
                 else
                 {
                     mCurrentItemsByData.Add(child, CreateItem(child, RectTr));
+                    mCurrentItems.Add(mCurrentItemsByData[child]);
                     CoroutineObject.StartCoroutineInParallel(CurrentData.Name, mCurrentItemsByData[child].OnOpen());
                 }
                 while (CoroutineObject.GetParallelCoroutine(CurrentData.Name) > 5)
