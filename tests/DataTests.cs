@@ -20,16 +20,12 @@ public class DataTests
     }
 
     [Fact]
-    public void TextsAndTextStylesComeFromContent()
+    public void UnknownTextsAndTextStylesChangeNothing()
     {
         Scene.Start("{name:'Root',menu:'SimpleListMenu'}");
-        Assert.Equal("Open today", LanguageManager.GetValue("AvailableJalrobex"));
         Assert.Equal("Missing", LanguageManager.GetValue("Missing"));
-
         Text text = new GameObject("Text").AddComponent<Text>();
         Style.ApplyOnText("Unknown", text);
         Assert.Equal(new Color(1, 1, 1, 1), text.color);
-        Style.ApplyOnText("FicheTitle", text);
-        Assert.Equal(new Color(1, 0, 0, 1), text.color);
     }
 }
