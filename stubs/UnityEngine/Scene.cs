@@ -61,10 +61,10 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             if (!includeInactive && !activeInHierarchy) return default;
-            T found = GetComponent<T>();
+            if (GetComponent<T>() is T own) return own;
             foreach (Transform child in transform.children)
-                if (found == null) found = child.gameObject.GetComponentInChildren<T>(includeInactive);
-            return found;
+                if (child.gameObject.GetComponentInChildren<T>(includeInactive) is T found) return found;
+            return default;
         }
 
         internal void Kill()
@@ -228,8 +228,7 @@ namespace UnityEngine
             }
             foreach (var (owner, name, path) in fields)
             {
-                Component c = owner.components.First(c => c.GetType().GetField(name) != null);
-                FieldInfo field = c.GetType().GetField(name);
+                var (c, field) = owner.components.Select(c => (c, c.GetType().GetField(name))).First(p => p.Item2 != null);
                 GameObject target = owner.transform.Find(path).gameObject;
                 field.SetValue(c, field.FieldType == typeof(GameObject) ? target : target.GetComponent(field.FieldType));
             }
