@@ -25,7 +25,7 @@ public class Paging : MonoBehaviour
     {
         View = pView;
         Scroll = pScroll;
-        transform.SetParent((Transform)pView);
+        transform.SetParent(pView);
         RectTransform lRect = (RectTransform)transform;
         lRect.anchorMin = Vector2.zero;
         lRect.anchorMax = new Vector2(1, 0);
@@ -92,9 +92,9 @@ public class Paging : MonoBehaviour
         {
             Vector2 lSize = mButtonsSize;
             float lPageNumber = i + 1;
-            float lBarycenter = 1 - ((float)lPageNumber - 1) / ((float)nbPages - 1);
-            float lBarycenter_before = 1 - ((float)lPageNumber - 1 + 1) / ((float)nbPages - 1);
-            float lBarycenter_after = 1 - ((float)lPageNumber - 1 - 1) / ((float)nbPages - 1);
+            float lBarycenter = 1 - (lPageNumber - 1) / (nbPages - 1);
+            float lBarycenter_before = 1 - (lPageNumber - 1 + 1) / (nbPages - 1);
+            float lBarycenter_after = 1 - (lPageNumber - 1 - 1) / (nbPages - 1);
 
             if (mButtons.Count <= 11)
             {
