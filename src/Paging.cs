@@ -52,8 +52,8 @@ public class Paging : MonoBehaviour
                 lButtonGO.transform.SetParent(transform);
                 Button lButton = lButtonGO.GetComponent<Button>();
                 mButtons.Add(lButton);
-                int lInt = i + 1;
-                lButton.onClick.AddListener(() => GoToPage(lInt));
+                int lPage = i + 1;
+                lButton.onClick.AddListener(() => GoToPage(lPage));
                 lButtonGO.SetActive(nbPages <= 11);
             }
             isInit = true;
