@@ -300,8 +300,7 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
 
         if (isFiltering)
         {
-            SimpleMenuItem[] items = GameObject.FindObjectsOfType<SimpleMenuItem>();
-            this.items = items;
+            items = GameObject.FindObjectsOfType<SimpleMenuItem>();
             foreach (SimpleMenuItem item in items)
             {
                 string value = item.GetComponent<RectTransform>().Find("Dispo/Image/Text").GetComponent<UnityEngine.UI.Text>().text;
@@ -313,8 +312,7 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
         }
         else
         {
-            SimpleMenuItem[] items = GameObject.FindObjectsOfType<SimpleMenuItem>();
-            foreach (SimpleMenuItem item in this.items)
+            foreach (SimpleMenuItem item in items)
             {
                 item.gameObject.SetActive(true);
             }
