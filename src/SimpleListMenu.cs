@@ -121,7 +121,7 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
         CurrentData = pDesc;
         RectTr = GetComponent<RectTransform>();
 
-        (RectTr).SetParent(pParent);
+        RectTr.SetParent(pParent);
         RectTr.offsetMin = new Vector2(-500, 0);
         RectTr.offsetMax = new Vector2(-500, 0);
         RectTr.localScale = Vector3.one;
@@ -130,8 +130,8 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
 
         bool available = (CurrentData.Behaviour.ModulesNode["dispos"] != null);
         dispo.gameObject.SetActive(available);
-        dispo.GetComponentInChildren<UnityEngine.UI.Text>(true).text = LanguageManager.GetValue("AvailableJalrobex");
-        Style.ApplyOnText("FicheList_buttons", dispo.GetComponentInChildren<UnityEngine.UI.Text>(true));
+        dispo.GetComponentInChildren<Text>(true).text = LanguageManager.GetValue("AvailableJalrobex");
+        Style.ApplyOnText("FicheList_buttons", dispo.GetComponentInChildren<Text>(true));
         dispo.onClick.RemoveAllListeners();
         dispo.onClick.AddListener(AvailableClicked);
 
@@ -303,7 +303,7 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
             items = GameObject.FindObjectsOfType<SimpleMenuItem>();
             foreach (SimpleMenuItem item in items)
             {
-                string value = item.GetComponent<RectTransform>().Find("Dispo/Image/Text").GetComponent<UnityEngine.UI.Text>().text;
+                string value = item.GetComponent<RectTransform>().Find("Dispo/Image/Text").GetComponent<Text>().text;
                 if (value == LanguageManager.GetValue("Availability_Close") || value == LanguageManager.GetValue("Availability_Unavailable"))
                 {
                     item.gameObject.SetActive(false);
