@@ -87,7 +87,7 @@ public class Paging : MonoBehaviour
     void UpdatePageView()
     {
         float lGlobalPos = 1 - Scroll.normalizedPosition.x;
-        int lCurrentPos = Mathf.RoundToInt((Scroll.normalizedPosition.x) * (nbPages - 1));
+        int lCurrentPos = Mathf.RoundToInt(Scroll.normalizedPosition.x * (nbPages - 1));
         for (int i = 0; i < mButtons.Count; i++)
         {
             Vector2 lSize = mButtonsSize;
@@ -124,7 +124,7 @@ public class Paging : MonoBehaviour
     {
         if (mButtons.Count > 11)
         {
-            int lCurrentPos = Mathf.RoundToInt((Scroll.normalizedPosition.x) * (nbPages - 1));
+            int lCurrentPos = Mathf.RoundToInt(Scroll.normalizedPosition.x * (nbPages - 1));
             if (lCurrentPos < 4 || lCurrentPos > nbPages - 5)
             {
                 for (int i = 0; i < mButtons.Count; i++)

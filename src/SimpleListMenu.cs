@@ -468,9 +468,9 @@ public class SimpleListMenu : BaseListBehavior, IMenu<SimpleListMenuStyle, Simpl
                     float lViewHeight = (GetComponentInParent<ScrollRect>().transform as RectTransform).rect.size.y;
                     float lItemAnchoredPositionY = lSelected.RectTr.anchoredPosition.y;
                     float lItemHeight = lSelected.RectTr.rect.size.y * 4;
-                    float lTotalHeight = (RectTr.rect.size.y);
-                    float lSizeMax = (RectTr.rect.size.y) - lViewHeight;
-                    float lPosInCanvas = lTotalHeight + lItemAnchoredPositionY - (lViewHeight) + (lItemHeight / 2);
+                    float lTotalHeight = RectTr.rect.size.y;
+                    float lSizeMax = RectTr.rect.size.y - lViewHeight;
+                    float lPosInCanvas = lTotalHeight + lItemAnchoredPositionY - lViewHeight + (lItemHeight / 2);
                     GetComponentInParent<ScrollRect>().verticalNormalizedPosition = lPosInCanvas / lSizeMax;
                 }
                 catch
